@@ -81,14 +81,14 @@ namespace CryptoGraph
 			
 			_assembly = Assembly.GetExecutingAssembly();
 			
-			// The clock is placed before InitializeComponent sets ClientSize, so Form1_Resize
-			// moves it again once the real width is known.
-			clock.Left=Width-50;
+			// The drawing area is the client area, known once InitializeComponent sets ClientSize;
+			// Form1_Resize moves the clock again when it changes.
 			clock.Top=0;
 			Controls.Add(clock);
 			
 			InitializeComponent();
-			bot=Height;
+			clock.Left=ClientSize.Width-50;
+			bot=ClientSize.Height;
 			
 		}
 
@@ -96,7 +96,7 @@ namespace CryptoGraph
 		
 		private void updateme(object sender, System.EventArgs e)
 		{
-			bot=Height;
+			bot=ClientSize.Height;
 			if(inputPanel1.Enabled)
 			{	
 				bot-=inputPanel1.Bounds.Height;
@@ -213,14 +213,14 @@ namespace CryptoGraph
 
 				locked[x]=false;
 			}
+			// About 12 pixels per glyph: a 240-pixel width gives lines shorter than 20 characters.
+			lines=Wrap(new String(Cryptic),ClientSize.Width/12);
 			UpdateAns();
 			rtimer.Enabled=true;
 
 			Stream st = _assembly.GetManifestResourceStream("CryptoGraph.new2.wav");
 			byte[] wav=new byte[st.Length];
 			st.Read(wav,0,(int)st.Length);
-			// About 12 pixels per glyph: a 240-pixel width gives lines shorter than 20 characters.
-			lines=Wrap(new String(Cryptic),Width/12);
 			int b=PlaySound(wav,0,(int)(SoundFlags.SND_MEMORY|SoundFlags.SND_ASYNC));
 		}
 
@@ -325,10 +325,10 @@ namespace CryptoGraph
 					// makes the scramble effect.
 					if(locked[i+s])
 						g.DrawString(d[i].ToString(), smallmerlin, sb,
-							Width/2+6-d.Length*6+i*12,top+in_s*30, strformat);
+							ClientSize.Width/2+6-d.Length*6+i*12,top+in_s*30, strformat);
 					else
 						g.DrawString(((char)(rand.Next(26)+65)).ToString(), smallmerlin, sb,
-							Width/2+6-d.Length*6+i*12,top+in_s*30, strformat);
+							ClientSize.Width/2+6-d.Length*6+i*12,top+in_s*30, strformat);
 					if(UserAns[i+s] >= 'A' && UserAns[i+s] <= 'Z')
 						sb.Color=decolor[Cryptic[i+s]-'A'];
 					else if(UserAns[i+s]=='_')
@@ -339,11 +339,11 @@ namespace CryptoGraph
 					{
 						if(Cryptic[i+s]-'A' == selected)
 						{
-							g.FillRectangle(new SolidBrush(Color.Gray),Width/2+1-d.Length*6+i*12,7+top+in_s*30,10,14);
+							g.FillRectangle(new SolidBrush(Color.Gray),ClientSize.Width/2+1-d.Length*6+i*12,7+top+in_s*30,10,14);
 						}
 					
 						g.DrawString(UserAns[i+s].ToString(), smallmerlin, sb,
-							(float)(Width/2+6-d.Length*6+i*12),
+							(float)(ClientSize.Width/2+6-d.Length*6+i*12),
 							(float)(12+top+in_s*30), strformat);
 					}
 				}
@@ -358,18 +358,18 @@ namespace CryptoGraph
 
 			smallmerlin = new Font("SYMBOL",9, FontStyle.Bold);
 			sb.Color=Color.AliceBlue;
-			g.DrawLine(new Pen(Color.AliceBlue,1), 0, bot-30, Width, bot-30);
+			g.DrawLine(new Pen(Color.AliceBlue,1), 0, bot-30, ClientSize.Width, bot-30);
 			for(int i = 0; i < 26; i++)
 			{
 				sb.Color=decolor[i];
 				g.DrawString(((char)(65+i)).ToString(), smallmerlin, sb,
-					(float)(6+i*Width/26),(float)(bot-20), strformat);
+					(float)(6+i*ClientSize.Width/26),(float)(bot-20), strformat);
 				if(i == selected)
 				{
-					g.FillRectangle(new SolidBrush(Color.Gray),2+i*Width/26,bot-14,8,10);
+					g.FillRectangle(new SolidBrush(Color.Gray),2+i*ClientSize.Width/26,bot-14,8,10);
 				}
 				g.DrawString(decrypt[i].ToString(), smallmerlin, sb,
-					(float)(6+i*Width/26),(float)(bot-10), strformat);
+					(float)(6+i*ClientSize.Width/26),(float)(bot-10), strformat);
 				
 			} }catch(Exception err){Console.WriteLine(err.Message);}
 		}
@@ -439,8 +439,8 @@ namespace CryptoGraph
 
 		private void Form1_Resize(object sender, System.EventArgs e)
 		{
-			lines=Wrap(new String(Cryptic),Width/12);
-			clock.Left=Width-50;
+			lines=Wrap(new String(Cryptic),ClientSize.Width/12);
+			clock.Left=ClientSize.Width-50;
 			updateme(sender,e);
 		}
 
@@ -471,11 +471,11 @@ namespace CryptoGraph
 		{
 			int picked=selected;
 			// A tap in the strip under the separator line at bot-30 picks an alphabet column:
-			// Width/26 pixels per letter.
+			// ClientSize.Width/26 pixels per letter.
 			if(e.Y > bot-30)
 			{
 				
-				selected=e.X*26/Width;
+				selected=e.X*26/ClientSize.Width;
 				
 			}
 			else
@@ -489,7 +489,7 @@ namespace CryptoGraph
 				{
 					for(int i=0; i<wrap; i++)
 						idx+=lines[i].Length+1;
-					int wx=(e.X-(Width/2-lines[wrap].Length*6))/12;
+					int wx=(e.X-(ClientSize.Width/2-lines[wrap].Length*6))/12;
 					if(wx >=0 && wx < lines[wrap].Length)
 					{
 						idx+=wx;
