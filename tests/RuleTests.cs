@@ -1,0 +1,32 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace CryptoGraph.Tests
+{
+	public class RuleTests
+	{
+		[Fact]
+		public void TheClockStartsAtZeroCountsSecondsAndTakesAddedMinutes()
+		{
+			Clockdisp clock = new Clockdisp();
+			clock.addMinutes(3);
+			clock.start();
+			Assert.Equal(TimeSpan.Zero, clock.getTime());
+			DateTime end = DateTime.Now.AddSeconds(5);
+			while(clock.getTime() == TimeSpan.Zero && DateTime.Now < end)
+				Application.DoEvents();
+			Assert.Equal(TimeSpan.FromSeconds(1), clock.getTime());
+			clock.addMinutes(3);
+			Assert.Equal(new TimeSpan(0, 3, 1), clock.getTime());
+			clock.stop();
+			Assert.False(clock.running());
+		}
+
+		[Fact]
+		public void WrapSplitsOnSpacesDropsEmptyPiecesAndGivesALongWordItsOwnLine()
+		{
+			Assert.Equal(new[] { "AB CD", "EFGHIJKLMNOP", "QR S" }, Form1.Wrap("AB  CD EFGHIJKLMNOP QR S", 8));
+		}
+	}
+}
