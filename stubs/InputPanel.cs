@@ -1,13 +1,11 @@
+// Stand-in for the device's soft input panel (the on-screen keyboard). There is none on this
+// host, so nothing toggles it; setting Enabled raises EnabledChanged as the device's keyboard
+// button did, and Bounds is the panel's 240x80 rectangle at the bottom of the screen.
 using System;
 using System.Drawing;
 
 namespace Microsoft.WindowsCE.Forms
 {
-	/// <summary>
-	/// Stand-in for the device's soft input panel (the on-screen keyboard). There is none on this
-	/// host, so nothing toggles it; setting Enabled raises EnabledChanged as the device's keyboard
-	/// button did, and Bounds is the panel's 240x80 rectangle at the bottom of the screen.
-	/// </summary>
 	public class InputPanel
 	{
 		bool enabled;
