@@ -43,7 +43,7 @@ namespace CryptoGraph.Tests
 		public static Game Revealed(bool fresh = true)
 		{
 			Game g = new Game(fresh);
-			g.Pump(() => !g.Get<System.Windows.Forms.Timer>("rtimer").Enabled);
+			Pump(() => !g.Get<System.Windows.Forms.Timer>("rtimer").Enabled);
 			return g;
 		}
 
@@ -67,7 +67,7 @@ namespace CryptoGraph.Tests
 			get { return Get<Clockdisp>("clock"); }
 		}
 
-		public void Pump(Func<bool> until)
+		public static void Pump(Func<bool> until)
 		{
 			DateTime end = DateTime.Now.AddSeconds(10);
 			while(!until() && DateTime.Now < end)

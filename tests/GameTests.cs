@@ -40,7 +40,7 @@ namespace CryptoGraph.Tests
 				}
 				Assert.Equal(map.Count, map.Values.Distinct().Count());
 
-				g.Pump(() => g.Clock.running());
+				Game.Pump(() => g.Clock.running());
 				Assert.False(g.Get<Timer>("rtimer").Enabled);
 				Assert.All(g.Get<bool[]>("locked"), Assert.True);
 			}
@@ -190,7 +190,7 @@ namespace CryptoGraph.Tests
 				Assert.True(g.Get<Timer>("rtimer").Enabled);
 				Assert.False(g.Clock.running() || g.Clock.Visible);
 				Assert.Contains(new string(g.Get<char[]>("Original")), Game.Phrases.Take(5));
-				g.Pump(() => g.Clock.running());
+				Game.Pump(() => g.Clock.running());
 				Assert.True(g.Clock.getTime() < TimeSpan.FromMinutes(1));
 			}
 		}

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using Xunit;
 
 namespace CryptoGraph.Tests
@@ -13,9 +12,7 @@ namespace CryptoGraph.Tests
 			clock.addMinutes(3);
 			clock.start();
 			Assert.Equal(TimeSpan.Zero, clock.getTime());
-			DateTime end = DateTime.Now.AddSeconds(5);
-			while(clock.getTime() == TimeSpan.Zero && DateTime.Now < end)
-				Application.DoEvents();
+			Game.Pump(() => clock.getTime() != TimeSpan.Zero);
 			Assert.Equal(TimeSpan.FromSeconds(1), clock.getTime());
 			clock.addMinutes(3);
 			Assert.Equal(new TimeSpan(0, 3, 1), clock.getTime());
