@@ -36,6 +36,7 @@ namespace CryptoGraph
 			{
 				if(components != null)
 					components.Dispose();
+				myticker.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -113,6 +114,9 @@ namespace CryptoGraph
 				(float)(this.Width-15), (float)(10),strformat);
 			g.DrawString(((char)(t.Seconds%10+'0')).ToString(), smallmerlin, sb,
 				(float)(this.Width-5), (float)(10),strformat);
+			smallmerlin.Dispose();
+			strformat.Dispose();
+			sb.Dispose();
 		}
 
 		private void tick(object sender, EventArgs e)

@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Text;
 using System.Reflection;
+using System.Runtime.InteropServices;
 
 namespace CryptoGraph
 {
@@ -18,6 +19,10 @@ namespace CryptoGraph
 		private Assembly _assembly;
 		[System.Runtime.InteropServices.DllImport("coredll.dll")]
 		private static extern int  PlaySound(byte[] szSound,int Mod, int flags); 
+		/// <summary>
+		/// Pins the buffer of the sound playing asynchronously, until the next sound replaces it.
+		/// </summary>
+		GCHandle playing;
 		public enum SoundFlags 
 		{ 
 			SND_SYNC		= 0x0000,	// play synchronously (default) 
@@ -188,6 +193,7 @@ namespace CryptoGraph
 			sr = new StreamReader(_assembly.GetManifestResourceStream("CryptoGraph.Phrases.txt"));
 			for(int i=0; i <= lineCount; i++)
 				line=sr.ReadLine();
+			sr.Close();
 			Original=new char[line.Length];
 			UserAns=new char[line.Length];
 			Cryptic=new char[line.Length];
@@ -221,7 +227,12 @@ namespace CryptoGraph
 			Stream st = _assembly.GetManifestResourceStream("CryptoGraph.new2.wav");
 			byte[] wav=new byte[st.Length];
 			st.Read(wav,0,(int)st.Length);
+			st.Close();
+			GCHandle old=playing;
+			playing=GCHandle.Alloc(wav,GCHandleType.Pinned);
 			int b=PlaySound(wav,0,(int)(SoundFlags.SND_MEMORY|SoundFlags.SND_ASYNC));
+			if(old.IsAllocated)
+				old.Free();
 		}
 
 		/// <summary>
@@ -278,16 +289,23 @@ namespace CryptoGraph
 			}
 			Refresh();
 			// The phrase counts as solved only when every cell matches, and leaving any '_' fails
-			// the match.
+			// the match; it is recorded once, while the clock runs.
 			for(int i=0; i < Original.Length; i++)
 				if(Original[i] != UserAns[i])
 					return;
+			if(!clock.running())
+				return;
 			clock.stop();
 			Stream st = _assembly.GetManifestResourceStream("CryptoGraph.solve.wav");
 			
 			byte[] wav=new byte[st.Length];
 			st.Read(wav,0,(int)st.Length);
+			st.Close();
+			GCHandle old=playing;
+			playing=GCHandle.Alloc(wav,GCHandleType.Pinned);
 			PlaySound(wav,0,(int)(SoundFlags.SND_MEMORY|SoundFlags.SND_ASYNC));
+			if(old.IsAllocated)
+				old.Free();
 			info.Completed+=1;
 			// A stored Best of zero ticks means no puzzle has been recorded yet.
 			if(info.BestTime > clock.getTime() || info.BestTime == TimeSpan.MinValue || info.BestTime.Ticks == 0)
@@ -298,6 +316,7 @@ namespace CryptoGraph
 			regKey.SetValue("Completed",info.Completed, Microsoft.Win32.RegistryValueKind.DWord);
 			regKey.SetValue("Best",info.BestTime.Ticks, Microsoft.Win32.RegistryValueKind.QWord);
 			regKey.SetValue("Total",info.TotTime.Ticks, Microsoft.Win32.RegistryValueKind.QWord);
+			regKey.Close();
 			ShowStats(clock.getTime());
 		}
 		private void Form1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)

@@ -146,6 +146,8 @@ namespace CryptoGraph.Tests
 				Assert.False(g.Clock.running());
 				time = g.Clock.getTime();
 				Assert.Equal(string.Format("Your Time: {0}:{1}\nBest Time: {0}:{1}\nAverage Time: {0}:{1}\nCompleted: 1", time.Minutes, time.Seconds), g.Messages.Last());
+				// Typing the last guess again leaves the phrase solved, and must not count it twice.
+				g.Type(original[Array.IndexOf(cryptic, CipherLetters(g).Last())]);
 			}
 			RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Cryptograph");
 			Assert.Equal(1, key.GetValue("Completed"));
