@@ -16,7 +16,7 @@ namespace CryptoGraph
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 
-		TimeSpan startT;
+		TimeSpan elapsed;
 		Timer myticker=new Timer();
 
 		public Clockdisp()
@@ -66,7 +66,7 @@ namespace CryptoGraph
 		public void start()
 		{
 			// A restart always sets the time back to zero, so a hint used before start is lost.
-			startT=new TimeSpan(0);
+			elapsed=new TimeSpan(0);
 			myticker.Enabled = true;
 
 		}
@@ -80,7 +80,7 @@ namespace CryptoGraph
 		{
 			// This only shifts the shown and recorded time, and it works whether or not the ticker
 			// is running.
-			startT=startT.Add(TimeSpan.FromMinutes((double)min));
+			elapsed=elapsed.Add(TimeSpan.FromMinutes((double)min));
 		}
 
 		public bool running()
@@ -90,31 +90,31 @@ namespace CryptoGraph
 
 		public TimeSpan getTime()
 		{
-			return startT;
+			return elapsed;
 		}
 
 		private void Clockdisp_Paint(System.Object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			Font smallmerlin = new Font("SYMBOL",10, FontStyle.Bold);
+			Font font = new Font("SYMBOL",10, FontStyle.Bold);
 			StringFormat strformat = new StringFormat();
 			strformat.LineAlignment=StringAlignment.Center;
 			strformat.Alignment=StringAlignment.Center;
 			SolidBrush sb = new SolidBrush(Color.AliceBlue);
-			TimeSpan t = startT;
+			TimeSpan t = elapsed;
 			// A leading zero in the minutes is drawn as a blank, so zero minutes shows as "  :SS".
 			// Only TimeSpan.Minutes is used, so a time of an hour or more wraps around.
-			g.DrawString(((t.Minutes/10>0)?(char)('0'+t.Minutes/10):' ').ToString(), smallmerlin, sb,
+			g.DrawString(((t.Minutes/10>0)?(char)('0'+t.Minutes/10):' ').ToString(), font, sb,
 				(float)(this.Width-40), (float)(10),strformat);
-			g.DrawString(((t.Minutes%10>0 || t.Minutes/10>0)?(char)('0'+t.Minutes%10):' ').ToString(), smallmerlin, sb,
+			g.DrawString(((t.Minutes%10>0 || t.Minutes/10>0)?(char)('0'+t.Minutes%10):' ').ToString(), font, sb,
 				(float)(this.Width-30), (float)(10),strformat);
-			g.DrawString(":", smallmerlin, sb,
+			g.DrawString(":", font, sb,
 				(float)(this.Width-22), (float)(10),strformat);
-			g.DrawString(((char)(t.Seconds/10+'0')).ToString(), smallmerlin, sb,
+			g.DrawString(((char)(t.Seconds/10+'0')).ToString(), font, sb,
 				(float)(this.Width-15), (float)(10),strformat);
-			g.DrawString(((char)(t.Seconds%10+'0')).ToString(), smallmerlin, sb,
+			g.DrawString(((char)(t.Seconds%10+'0')).ToString(), font, sb,
 				(float)(this.Width-5), (float)(10),strformat);
-			smallmerlin.Dispose();
+			font.Dispose();
 			strformat.Dispose();
 			sb.Dispose();
 		}
@@ -123,7 +123,7 @@ namespace CryptoGraph
 		{
 			// Time goes up by a fixed second on each tick instead of reading a clock, so late or
 			// missed timer ticks make the shown time fall behind real time.
-			startT=startT.Add(TimeSpan.FromSeconds(1));
+			elapsed=elapsed.Add(TimeSpan.FromSeconds(1));
 			this.Refresh();
 		}
 		

@@ -96,11 +96,11 @@ namespace CryptoGraph
 			// 
 			// inputPanel1
 			// 
-			this.inputPanel1.EnabledChanged += new System.EventHandler(this.updateme);
+			this.inputPanel1.EnabledChanged += new System.EventHandler(this.inputPanel1_EnabledChanged);
 			// 
 			// rtimer
 			// 
-			this.rtimer.Tick += new System.EventHandler(this.rtime_Tick);
+			this.rtimer.Tick += new System.EventHandler(this.rtimer_Tick);
 			// 
 			// Form1
 			// 

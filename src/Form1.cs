@@ -99,7 +99,7 @@ namespace CryptoGraph
 
 		
 		
-		private void updateme(object sender, System.EventArgs e)
+		private void inputPanel1_EnabledChanged(object sender, System.EventArgs e)
 		{
 			bot=ClientSize.Height;
 			if(inputPanel1.Enabled)
@@ -118,7 +118,7 @@ namespace CryptoGraph
 		/// Each tick locks four more cells in rorder order; at 4 per tick, 90 entries are used up
 		/// when ridx reaches 92, and the extra ticks up to 120 only delay the start of the clock.
 		/// </summary>
-		private void rtime_Tick(object sender, System.EventArgs e)
+		private void rtimer_Tick(object sender, System.EventArgs e)
 		{
 			for(int i = 0; i<4; i++) if((i+ridx) < rorder.Length)
 				if(rorder[i+ridx]<locked.Length)
@@ -324,14 +324,14 @@ namespace CryptoGraph
 			try{
 			
 			Graphics g = e.Graphics;
-			Font smallmerlin = new Font("SYMBOL",11, FontStyle.Bold);
+			Font font = new Font("SYMBOL",11, FontStyle.Bold);
 			
 			StringFormat strformat = new StringFormat();
 			strformat.LineAlignment=StringAlignment.Center;
 			strformat.Alignment=StringAlignment.Center;
 			SolidBrush sb = new SolidBrush(Color.AliceBlue);
-			int s = 0;
-			int in_s=0;
+			int start = 0;
+			int row=0;
 			// The text block is centred vertically above bot, with rows 30 pixels apart and glyphs
 			// 12 pixels apart.
 			int top=bot/2-15*lines.Length-5;
@@ -342,52 +342,52 @@ namespace CryptoGraph
 					sb.Color=Color.Green;
 					// Cells that aren't revealed yet show a random letter on each repaint, which
 					// makes the scramble effect.
-					if(locked[i+s])
-						g.DrawString(d[i].ToString(), smallmerlin, sb,
-							ClientSize.Width/2+6-d.Length*6+i*12,top+in_s*30, strformat);
+					if(locked[i+start])
+						g.DrawString(d[i].ToString(), font, sb,
+							ClientSize.Width/2+6-d.Length*6+i*12,top+row*30, strformat);
 					else
-						g.DrawString(((char)(rand.Next(26)+65)).ToString(), smallmerlin, sb,
-							ClientSize.Width/2+6-d.Length*6+i*12,top+in_s*30, strformat);
-					if(UserAns[i+s] >= 'A' && UserAns[i+s] <= 'Z')
-						sb.Color=decolor[Cryptic[i+s]-'A'];
-					else if(UserAns[i+s]=='_')
+						g.DrawString(((char)(rand.Next(26)+65)).ToString(), font, sb,
+							ClientSize.Width/2+6-d.Length*6+i*12,top+row*30, strformat);
+					if(UserAns[i+start] >= 'A' && UserAns[i+start] <= 'Z')
+						sb.Color=decolor[Cryptic[i+start]-'A'];
+					else if(UserAns[i+start]=='_')
 						sb.Color=Color.Aqua;
 					else
 						sb.Color=Color.GreenYellow;
 					if(!rtimer.Enabled)
 					{
-						if(Cryptic[i+s]-'A' == selected)
+						if(Cryptic[i+start]-'A' == selected)
 						{
-							g.FillRectangle(new SolidBrush(Color.Gray),ClientSize.Width/2+1-d.Length*6+i*12,7+top+in_s*30,10,14);
+							g.FillRectangle(new SolidBrush(Color.Gray),ClientSize.Width/2+1-d.Length*6+i*12,7+top+row*30,10,14);
 						}
 					
-						g.DrawString(UserAns[i+s].ToString(), smallmerlin, sb,
+						g.DrawString(UserAns[i+start].ToString(), font, sb,
 							(float)(ClientSize.Width/2+6-d.Length*6+i*12),
-							(float)(12+top+in_s*30), strformat);
+							(float)(12+top+row*30), strformat);
 					}
 				}
-				in_s+=1;
+				row+=1;
 				// The +1 steps over the single space that Wrap removed between lines;
 				// Form1_MouseDown maps taps back to indices the same way.
-				s+=d.Length+1;
+				start+=d.Length+1;
 			}
 			
 			if(rtimer.Enabled)
 				return;
 
-			smallmerlin = new Font("SYMBOL",9, FontStyle.Bold);
+			font = new Font("SYMBOL",9, FontStyle.Bold);
 			sb.Color=Color.AliceBlue;
 			g.DrawLine(new Pen(Color.AliceBlue,1), 0, bot-30, ClientSize.Width, bot-30);
 			for(int i = 0; i < 26; i++)
 			{
 				sb.Color=decolor[i];
-				g.DrawString(((char)(65+i)).ToString(), smallmerlin, sb,
+				g.DrawString(((char)(65+i)).ToString(), font, sb,
 					(float)(6+i*ClientSize.Width/26),(float)(bot-20), strformat);
 				if(i == selected)
 				{
 					g.FillRectangle(new SolidBrush(Color.Gray),2+i*ClientSize.Width/26,bot-14,8,10);
 				}
-				g.DrawString(decrypt[i].ToString(), smallmerlin, sb,
+				g.DrawString(decrypt[i].ToString(), font, sb,
 					(float)(6+i*ClientSize.Width/26),(float)(bot-10), strformat);
 				
 			} }catch(Exception err){Console.WriteLine(err.Message);}
@@ -460,7 +460,7 @@ namespace CryptoGraph
 		{
 			lines=Wrap(new String(Cryptic),ClientSize.Width/12);
 			clock.Left=ClientSize.Width-50;
-			updateme(sender,e);
+			inputPanel1_EnabledChanged(sender,e);
 		}
 
 		private void Form1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
