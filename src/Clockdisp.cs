@@ -80,7 +80,7 @@ namespace CryptoGraph
 		{
 			// This only shifts the shown and recorded time, and it works whether or not the ticker
 			// is running.
-			elapsed=elapsed.Add(TimeSpan.FromMinutes((double)min));
+			elapsed=elapsed.Add(TimeSpan.FromMinutes(min));
 		}
 
 		public bool running()
@@ -105,15 +105,15 @@ namespace CryptoGraph
 			// A leading zero in the minutes is drawn as a blank, so zero minutes shows as "  :SS".
 			// Only TimeSpan.Minutes is used, so a time of an hour or more wraps around.
 			g.DrawString(((t.Minutes/10>0)?(char)('0'+t.Minutes/10):' ').ToString(), font, sb,
-				(float)(this.Width-40), (float)(10),strformat);
+				this.Width-40, 10,strformat);
 			g.DrawString(((t.Minutes%10>0 || t.Minutes/10>0)?(char)('0'+t.Minutes%10):' ').ToString(), font, sb,
-				(float)(this.Width-30), (float)(10),strformat);
+				this.Width-30, 10,strformat);
 			g.DrawString(":", font, sb,
-				(float)(this.Width-22), (float)(10),strformat);
+				this.Width-22, 10,strformat);
 			g.DrawString(((char)(t.Seconds/10+'0')).ToString(), font, sb,
-				(float)(this.Width-15), (float)(10),strformat);
+				this.Width-15, 10,strformat);
 			g.DrawString(((char)(t.Seconds%10+'0')).ToString(), font, sb,
-				(float)(this.Width-5), (float)(10),strformat);
+				this.Width-5, 10,strformat);
 			font.Dispose();
 			strformat.Dispose();
 			sb.Dispose();

@@ -215,7 +215,7 @@ namespace CryptoGraph
 				if(Original[x] < 'A' || Original[x] > 'Z')
 					Cryptic[x]=Original[x];
 				else
-					Cryptic[x]=(char)encrypt[Original[x]-'A'];
+					Cryptic[x]=encrypt[Original[x]-'A'];
 
 				locked[x]=false;
 			}
@@ -230,7 +230,7 @@ namespace CryptoGraph
 			st.Close();
 			GCHandle old=playing;
 			playing=GCHandle.Alloc(wav,GCHandleType.Pinned);
-			int b=PlaySound(wav,0,(int)(SoundFlags.SND_MEMORY|SoundFlags.SND_ASYNC));
+			PlaySound(wav,0,(int)(SoundFlags.SND_MEMORY|SoundFlags.SND_ASYNC));
 			if(old.IsAllocated)
 				old.Free();
 		}
@@ -346,7 +346,7 @@ namespace CryptoGraph
 						g.DrawString(d[i].ToString(), font, sb,
 							ClientSize.Width/2+6-d.Length*6+i*12,top+row*30, strformat);
 					else
-						g.DrawString(((char)(rand.Next(26)+65)).ToString(), font, sb,
+						g.DrawString(((char)(rand.Next(26)+'A')).ToString(), font, sb,
 							ClientSize.Width/2+6-d.Length*6+i*12,top+row*30, strformat);
 					if(UserAns[i+start] >= 'A' && UserAns[i+start] <= 'Z')
 						sb.Color=decolor[Cryptic[i+start]-'A'];
@@ -362,8 +362,8 @@ namespace CryptoGraph
 						}
 					
 						g.DrawString(UserAns[i+start].ToString(), font, sb,
-							(float)(ClientSize.Width/2+6-d.Length*6+i*12),
-							(float)(12+top+row*30), strformat);
+							ClientSize.Width/2+6-d.Length*6+i*12,
+							12+top+row*30, strformat);
 					}
 				}
 				row+=1;
@@ -381,14 +381,14 @@ namespace CryptoGraph
 			for(int i = 0; i < 26; i++)
 			{
 				sb.Color=decolor[i];
-				g.DrawString(((char)(65+i)).ToString(), font, sb,
-					(float)(6+i*ClientSize.Width/26),(float)(bot-20), strformat);
+				g.DrawString(((char)('A'+i)).ToString(), font, sb,
+					6+i*ClientSize.Width/26,bot-20, strformat);
 				if(i == selected)
 				{
 					g.FillRectangle(new SolidBrush(Color.Gray),2+i*ClientSize.Width/26,bot-14,8,10);
 				}
 				g.DrawString(decrypt[i].ToString(), font, sb,
-					(float)(6+i*ClientSize.Width/26),(float)(bot-10), strformat);
+					6+i*ClientSize.Width/26,bot-10, strformat);
 				
 			} }catch(Exception err){Console.WriteLine(err.Message);}
 		}
@@ -466,9 +466,7 @@ namespace CryptoGraph
 		private void Form1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
 			char key=e.KeyChar.ToString().ToUpper().ToCharArray()[0];
-			// '@' and '[' are the characters on either side of 'A' and 'Z', so this test accepts
-			// A-Z only.
-			if(key > '@' && key < '[')
+			if(key >= 'A' && key <= 'Z')
 			{
 				if(selected > -1 && selected < 27)
 				{
@@ -516,7 +514,7 @@ namespace CryptoGraph
 							selected=-1;
 						else
 						{
-							if(Cryptic[idx] > '@' && Cryptic[idx] < '[')
+							if(Cryptic[idx] >= 'A' && Cryptic[idx] <= 'Z')
 								selected=Cryptic[idx]-'A';
 							else
 								selected=-1;
